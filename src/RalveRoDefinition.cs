@@ -106,6 +106,7 @@ namespace RalveRo
         private List<OptionsDialogPlugin> _optionsDialogPlugins =
             new List<OptionsDialogPlugin>();
 
+        private List<ViewItemPlugin> _viewItemPlugins = new List<ViewItemPlugin>();
         private List<RalveRoWorkSpaceViewItemPlugin> _workSpaceViewItemPlugins = new List<RalveRoWorkSpaceViewItemPlugin>();
         private List<ItemNode> _itemNodes = new List<ItemNode>();
         private List<SidePanelPlugin> _sidePanelPlugins = new List<SidePanelPlugin>();
@@ -181,6 +182,10 @@ namespace RalveRo
 
             if (EnvironmentManager.Instance.EnvironmentType == EnvironmentType.SmartClient)
             {
+                _sidePanelPlugins.Add(new RalveRoSidePanelPlugin());
+                _optionsDialogPlugins.Add(new RalveRoOptionsDialogPlugin());
+                _viewItemPlugins.Add(new RalveRoViewItemPlugin());
+
                 // IDs are assigned in the order the configuration returns items, so reordering
                 // items changes which workspace and view item IDs each one gets.
                 _configItems =
@@ -316,7 +321,7 @@ namespace RalveRo
                 // The plugins are copied into a new list on each read because a
                 // List<RalveRoWorkSpaceViewItemPlugin> cannot be returned as a
                 // List<ViewItemPlugin>.
-                List<ViewItemPlugin> list = new List<ViewItemPlugin>();
+                List<ViewItemPlugin> list = new List<ViewItemPlugin>(_viewItemPlugins);
                 foreach (var workSpaceViewItemPlugin in _workSpaceViewItemPlugins)
                 {
                     list.Add(workSpaceViewItemPlugin);
