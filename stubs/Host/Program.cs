@@ -86,10 +86,12 @@ namespace RalveRoHost
             AddButton(buttons, "Save", () =>
             {
                 Item item = (Item)list.SelectedItem;
-                if (item != null && !manager.ValidateAndSaveUserControl())
-                    MessageBox.Show("The item was not saved: check its fields (a name is needed).", node.NamePlural);
-                else if (item != null)
+                if (item == null)
+                    return;
+                if (manager.ValidateAndSaveUserControl())
                     refill(item.FQID.ObjectId);
+                else
+                    MessageBox.Show("The item was not saved: check its fields (a name is needed).", node.NamePlural);
             });
             AddButton(buttons, "Delete", () =>
             {

@@ -17,7 +17,7 @@ namespace VideoOS.Platform
 {
     public enum EnvironmentType { Service, SmartClient, Standalone }
 
-    public enum FolderType { No, UserDefined }
+    public enum FolderType { No }
 
     public static class Kind
     {
