@@ -241,9 +241,6 @@ namespace RalveRo
             _workSpaceViewItemPlugins.Clear();
             _backgroundPlugins.Clear();
             _workSpacePlugins.Clear();
-            // This ends the whole host process with exit code 0, so no code in the host runs after
-            // this call.
-            System.Environment.Exit(0);
         }
 
         public override List<string> PluginDefinedMessageIds

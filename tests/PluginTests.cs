@@ -43,6 +43,27 @@ namespace RalveRo.Tests
             Assert.Equal(Guid.Empty, b.ViewItemId(9));
             Assert.Equal(new[] { 0, 1, 4, 8 }, Enumerable.Range(0, 10).Where(i => b.ViewItemId(i) == ViewAndLayoutItem.CameraBuiltinId));
             Assert.Equal("CameraId=" + Store.Cameras[4].FQID.ObjectId, b.ViewItemConfigurationString(8));
+
+            definition.Close();
+            Assert.Empty(definition.WorkSpacePlugins);
+        }
+
+        [Fact]
+        public void EachViewItemGetsAWorkSpaceManagerAndWebViewOfItsOwn()
+        {
+            Store.Nio("A", "");
+            ViewItemPlugin plugin = Store.Init(EnvironmentType.SmartClient).ViewItemPlugins.OfType<RalveRoWorkSpaceViewItemPlugin>().Single();
+            RalveRoWorkSpaceViewItemManager first = (RalveRoWorkSpaceViewItemManager)plugin.GenerateViewItemManager();
+            RalveRoWorkSpaceViewItemManager second = (RalveRoWorkSpaceViewItemManager)plugin.GenerateViewItemManager();
+            first.SomeId = Guid.NewGuid();
+            Assert.Equal(Guid.Empty, second.SomeId);
+
+            ViewItemUserControl shown = first.GenerateViewItemUserControl();
+            new Panel().Controls.Add(shown);
+            ViewItemUserControl again = first.GenerateViewItemUserControl();
+            Assert.NotSame(shown, again);
+            again.Dispose();
+            Assert.False(first.GenerateViewItemUserControl().IsDisposed);
         }
 
         [Fact]

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using CefSharp;
 using RalveRo.Client;
 using VideoOS.Platform;
 using Xunit;
@@ -43,19 +45,44 @@ namespace RalveRo.Tests
         }
 
         [Fact]
+        public void ALoginPathOnAnotherHostGetsNoCredentialsAndLeavesThePage()
+        {
+            RalveRoWorkSpaceViewItemUserControl control = WebView(Store.Nio("North gate", _radar.Url));
+            Request request = new Request { Url = "http://localhost:1/pixel?next=/api/auth/login", Headers = new NameValueCollection() };
+
+            control.browser.RequestHandler.OnBeforeResourceLoad(control.browser, null, null, request, null);
+            control.browser.RequestHandler.OnResourceLoadComplete(control.browser, null, null, request, null, UrlRequestStatus.Success, 0);
+
+            Assert.Null(request.Headers["Authorization"]);
+            Assert.Contains("Signed in as admin.", control.browser.Text);
+        }
+
+        [Fact]
         public void EmptyUrlShowsAnErrorWithoutThrowing()
         {
             Assert.StartsWith("Invalid URL", WebPage(Store.Nio("North gate", "")));
         }
 
-        /// <summary>The web view's page once its browser is created, as when the host shows it.</summary>
         private static string WebPage(Item nio)
+        {
+            return WebView(nio).browser.Text;
+        }
+
+        /// <summary>The web view once its browser is created, as when the host shows it.</summary>
+        private static RalveRoWorkSpaceViewItemUserControl WebView(Item nio)
         {
             RalveRoWorkSpaceViewItemPlugin plugin = Store.Init(EnvironmentType.SmartClient).ViewItemPlugins.OfType<RalveRoWorkSpaceViewItemPlugin>().Single();
             RalveRoWorkSpaceViewItemUserControl control = (RalveRoWorkSpaceViewItemUserControl)plugin.GenerateViewItemManager().GenerateViewItemUserControl();
             Assert.Contains(nio.Name, control.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text));
             Assert.NotEqual(IntPtr.Zero, control.browser.Handle);
-            return control.browser.Text;
+            return control;
+        }
+
+        private class Request : IRequest
+        {
+            public string Url { get; set; }
+            public string Method { get; set; }
+            public NameValueCollection Headers { get; set; }
         }
 
         /// <summary>The radar stand-in, user "admin" and password "secret", on a free loopback port.</summary>

@@ -6,24 +6,26 @@ using VideoOS.Platform.Client;
 namespace RalveRo.Client
 {
     /// <summary>
-    /// This class demonstrates how to use an ViewItemManager to manage data that needs to be shared between
-    /// all instances of an ViewItemPlugin - based on the same Guid - used on several ViewItems.
+    /// The ViewItemManager of one view item of a NIO workspace: its selection and its web view.
     /// </summary>
     public class RalveRoWorkSpaceViewItemManager : ViewItemManager
     {
         Guid _someid;
         string _someName;
         List<Item> _configItems = null;
+        string _url, _pw, _user, _nioName;
         /// <summary>
-        /// One user control is made per manager and returned on every request, so all view items of
-        /// this manager share that single instance.
+        /// The latest user control of this manager; RalveRoDefinition.Close disposes its browser.
         /// </summary>
         public RalveRoWorkSpaceViewItemUserControl _workSpaceViewItemUserControl = null;
         public RalveRoWorkSpaceViewItemManager(string url, string pw, string user, string nioName)
             : base("RalveRoWorkSpaceViewItemManager")
         {
-            // The sensor connection details go straight to the control when it is built; the
-            // manager does not keep them.
+            // The sensor connection details are kept for the controls made after this one.
+            _url = url;
+            _pw = pw;
+            _user = user;
+            _nioName = nioName;
             _workSpaceViewItemUserControl = new RalveRoWorkSpaceViewItemUserControl(url,pw,user,nioName);
         }
 
@@ -56,7 +58,12 @@ namespace RalveRo.Client
         /// <returns></returns>
         public override ViewItemUserControl GenerateViewItemUserControl()
         {
-            // Returns the same prebuilt instance every time rather than a new control.
+            // A control sits in one view item only, so a new one is made once the last is shown or
+            // disposed.
+            if (_workSpaceViewItemUserControl.Parent != null || _workSpaceViewItemUserControl.IsDisposed)
+            {
+                _workSpaceViewItemUserControl = new RalveRoWorkSpaceViewItemUserControl(_url, _pw, _user, _nioName);
+            }
             return _workSpaceViewItemUserControl;
         }
 

@@ -8,25 +8,30 @@ namespace RalveRo.Client
     public class RalveRoWorkSpaceViewItemPlugin : ViewItemPlugin
     {
         /// <summary>
-        /// This is static but gets reassigned by each constructor call, so every instance shows the
-        /// most recently loaded image.
+        /// This is static and loaded by the first constructor call; every instance shows it.
         /// </summary>
         private static Image _treeNodeImage;
 
         public RalveRoWorkSpaceViewItemManager _workSpaceViewItemManager = null;
 
         Guid _id;
+        string _url, _pw, _user, _nioName;
         public RalveRoWorkSpaceViewItemPlugin(string url, Guid id, string pw, string user, string nioName)
         {
             _id = id;
-            // One manager is built per plugin and returned on every request, so all view items of
-            // this plugin share it, along with its single user control.
+            _url = url;
+            _pw = pw;
+            _user = user;
+            _nioName = nioName;
+            // This manager stands until a view item asks for one; RalveRoDefinition.Close disposes
+            // the browser of the latest manager's control.
             _workSpaceViewItemManager = new RalveRoWorkSpaceViewItemManager(url, pw, user, nioName);
             var assembly = System.Reflection.Assembly.GetExecutingAssembly();
             var name = assembly.GetName().Name;
             // The resource name depends on the assembly name plus the path under Resources. If the
             // resource is missing, the stream is null and loading the image fails.
-            _treeNodeImage = Image.FromStream(assembly.GetManifestResourceStream(name + ".Resources.RalveRoWorkSpace.bmp"));
+            if (_treeNodeImage == null)
+                _treeNodeImage = Image.FromStream(assembly.GetManifestResourceStream(name + ".Resources.RalveRoWorkSpace.bmp"));
         }
 
         /// <summary>
@@ -72,7 +77,8 @@ namespace RalveRo.Client
         /// <returns></returns>
         public override ViewItemManager GenerateViewItemManager()
         {
-            // Returns the shared manager built in the constructor rather than a new one.
+            // Each view item gets a manager, with its properties and control, of its own.
+            _workSpaceViewItemManager = new RalveRoWorkSpaceViewItemManager(_url, _pw, _user, _nioName);
             return _workSpaceViewItemManager;
         }
 

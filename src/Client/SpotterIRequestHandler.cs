@@ -58,8 +58,8 @@ namespace RalveRo.Client
         public CefReturnValue OnBeforeResourceLoad(IWebBrowser browserControl, IBrowser browser, IFrame frame, IRequest request, IRequestCallback callback)
         {
 
-            // This matches the path anywhere in the URL, including in a query string.
-            if (request.Url.Contains("/api/auth/login"))
+            // Only a login call to the configured radar's own host gets the credentials.
+            if (request.Url.Contains("/api/auth/login") && new Uri(request.Url).Authority == new Uri(_url).Authority)
             {
                 NameValueCollection headers = request.Headers;
                 string username = _userName;
@@ -142,7 +142,7 @@ namespace RalveRo.Client
             UrlRequestStatus status, Int64 receivedContentLength)
         {
 
-            if (request.Url.Contains("/api/auth/login"))
+            if (request.Url.Contains("/api/auth/login") && new Uri(request.Url).Authority == new Uri(_url).Authority)
             {
                 browserControl.Load(request.Url.Replace("/api/auth/login", ""));
                 return;
@@ -179,7 +179,8 @@ namespace RalveRo.Client
         public bool OnSelectClientCertificate(IWebBrowser browserControl, IBrowser browser, bool isProxy, string host, int port,
             X509Certificate2Collection certificates, ISelectClientCertificateCallback callback)
         {
-
+            // Returning true promises a selection: the request goes on without a certificate.
+            callback.Select(null);
             return true;
         }
 

@@ -2,6 +2,7 @@
 // request handler names, with the members that anything calls. Not the real browser.
 using System;
 using System.Collections.Specialized;
+using System.Security.Cryptography.X509Certificates;
 
 namespace CefSharp
 {
@@ -34,7 +35,10 @@ namespace CefSharp
 
     public interface ISslInfo { }
 
-    public interface ISelectClientCertificateCallback { }
+    public interface ISelectClientCertificateCallback
+    {
+        void Select(X509Certificate2 certificate);
+    }
 
     public interface IAuthCallback : IDisposable { }
 
