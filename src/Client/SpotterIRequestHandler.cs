@@ -58,8 +58,7 @@ namespace RalveRo.Client
         public CefReturnValue OnBeforeResourceLoad(IWebBrowser browserControl, IBrowser browser, IFrame frame, IRequest request, IRequestCallback callback)
         {
 
-            // Only a login call to the configured radar's own host gets the credentials.
-            if (request.Url.Contains("/api/auth/login") && new Uri(request.Url).Authority == new Uri(_url).Authority)
+            if (IsOwnLogin(request))
             {
                 NameValueCollection headers = request.Headers;
                 string username = _userName;
@@ -85,6 +84,15 @@ namespace RalveRo.Client
 
             return CefReturnValue.Continue;
 
+        }
+
+        /// <summary>
+        /// Only a login call to the configured radar's own host gets the credentials and leads on
+        /// to the site root.
+        /// </summary>
+        private bool IsOwnLogin(IRequest request)
+        {
+            return request.Url.Contains("/api/auth/login") && new Uri(request.Url).Authority == new Uri(_url).Authority;
         }
 
         public bool OnCertificateError(IWebBrowser browserControl, IBrowser browser, CefErrorCode errorCode, string requestUrl, ISslInfo sslInfo,
@@ -142,7 +150,7 @@ namespace RalveRo.Client
             UrlRequestStatus status, Int64 receivedContentLength)
         {
 
-            if (request.Url.Contains("/api/auth/login") && new Uri(request.Url).Authority == new Uri(_url).Authority)
+            if (IsOwnLogin(request))
             {
                 browserControl.Load(request.Url.Replace("/api/auth/login", ""));
                 return;
