@@ -16,7 +16,6 @@ using VideoOS.Platform.Admin;
 using VideoOS.Platform.Background;
 using VideoOS.Platform.Client;
 using VideoOS.Platform.License;
-using Items = VideoOS.Platform.Item;
 using ItemNode = VideoOS.Platform.Admin.ItemNode;
 
 namespace RalveRo
@@ -37,7 +36,7 @@ namespace RalveRo
         internal static string SpotterClientMessageID = "RalveRo.ClientMessage";
         private static Image _treeNodeImage;
         private static Image _topTreeNodeImage;
-        private List<Items> _configItems;
+        private List<Item> _configItems;
 
         /// <summary>
         /// Besides identifying the plugin, this is the plugin ID used for the licence lookup and
@@ -192,7 +191,7 @@ namespace RalveRo
                     Configuration.Instance.GetItemConfigurations(RalveRoPluginId, null, RalveRoKind);
 
                 int i = 0;
-                foreach (Items item in _configItems)
+                foreach (Item item in _configItems)
                 {
                     if (i == RalveRoWorkSpacePluginIds.Length)
                         break;
@@ -290,15 +289,15 @@ namespace RalveRo
             get { return _itemNodes; }
         }
 
-        private System.Windows.Forms.UserControl _treeNodeInofUserControl;
+        private System.Windows.Forms.UserControl _treeNodeInfoUserControl;
 
         /// <summary>
         /// A new HelpPage is created on every call, and the field holds only the latest one.
         /// </summary>
         public override UserControl GenerateUserControl()
         {
-            _treeNodeInofUserControl = new HelpPage();
-            return _treeNodeInofUserControl;
+            _treeNodeInfoUserControl = new HelpPage();
+            return _treeNodeInfoUserControl;
         }
 
         public override bool UserControlFillEntirePanel
