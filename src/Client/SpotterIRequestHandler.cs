@@ -61,12 +61,10 @@ namespace RalveRo.Client
             if (IsOwnLogin(request))
             {
                 NameValueCollection headers = request.Headers;
-                string username = _userName;
-                string password = _password;
                 // Basic credentials are the base64 of "user:password", e.g. "admin:pw" gives
                 // "YWRtaW46cHc=". Encoding.Default is the machine's ANSI code page, so non-ASCII
                 // characters encode differently from one system to another.
-                string login = username + ":" + password;
+                string login = _userName + ":" + _password;
                 login = Convert.ToBase64String(Encoding.Default.GetBytes(login));
                 headers["Authorization"] = "Basic " + login;
                 // Add appends to any existing Accept-Language value instead of replacing it.
@@ -161,7 +159,7 @@ namespace RalveRo.Client
                 
                 // The separator is chosen from the last character of the configured URL, not of
                 // the request URL.
-                if (this._url[this._url.Length - 1].CompareTo('/') == 0)
+                if (_url[_url.Length - 1] == '/')
                 {
 
                     browserControl.Load(request.Url.Replace("/login.html", "") + "api/auth/login");
