@@ -90,34 +90,34 @@ namespace RalveRo.Client
 
             // The top row holds five 200x200 tiles at x = 0, 200, 400, 600 and 800, which are
             // slots 0 to 4.
-            List<System.Drawing.Rectangle> rectglist = new List<System.Drawing.Rectangle>();
-            rectglist.Add(new System.Drawing.Rectangle(0, 0, 200, 200));
-            rectglist.Add(new System.Drawing.Rectangle(200, 0, 200, 200));
-            rectglist.Add(new System.Drawing.Rectangle(400, 0, 200, 200));
-            rectglist.Add(new System.Drawing.Rectangle(600, 0, 200, 200));
-            rectglist.Add(new System.Drawing.Rectangle(800, 0, 200, 200));
+            List<System.Drawing.Rectangle> rectangles = new List<System.Drawing.Rectangle>();
+            rectangles.Add(new System.Drawing.Rectangle(0, 0, 200, 200));
+            rectangles.Add(new System.Drawing.Rectangle(200, 0, 200, 200));
+            rectangles.Add(new System.Drawing.Rectangle(400, 0, 200, 200));
+            rectangles.Add(new System.Drawing.Rectangle(600, 0, 200, 200));
+            rectangles.Add(new System.Drawing.Rectangle(800, 0, 200, 200));
 
             // With eight properties or fewer, slot 5 is a 1000x800 web area under the row. With
             // more, four extra tiles run down the right edge as slots 5 to 8, and the web area
             // becomes 800x800 in slot 9.
             if (this.Item.Properties.Count <= 8)
             {
-                rectglist.Add(new System.Drawing.Rectangle(0, 200, 1000, 800));
+                rectangles.Add(new System.Drawing.Rectangle(0, 200, 1000, 800));
                 // _htmlIndex marks both where the web view goes and the upper bound, exclusive,
                 // for camera slots.
                 _htmlIndex = 5;
             }
             else
             {
-                rectglist.Add(new System.Drawing.Rectangle(800, 200, 200, 200));
-                rectglist.Add(new System.Drawing.Rectangle(800, 400, 200, 200));
-                rectglist.Add(new System.Drawing.Rectangle(800, 600, 200, 200));
-                rectglist.Add(new System.Drawing.Rectangle(800, 800, 200, 200));
-                rectglist.Add(new System.Drawing.Rectangle(0, 200, 800, 800));
+                rectangles.Add(new System.Drawing.Rectangle(800, 200, 200, 200));
+                rectangles.Add(new System.Drawing.Rectangle(800, 400, 200, 200));
+                rectangles.Add(new System.Drawing.Rectangle(800, 600, 200, 200));
+                rectangles.Add(new System.Drawing.Rectangle(800, 800, 200, 200));
+                rectangles.Add(new System.Drawing.Rectangle(0, 200, 800, 800));
                 _htmlIndex = 9;
             }
             // The layout has to be assigned before FillWorkSpace inserts anything by slot index.
-            ViewAndLayoutItem.Layout = rectglist.ToArray();
+            ViewAndLayoutItem.Layout = rectangles.ToArray();
             ViewAndLayoutItem.Name = Name;
 
             FillWorkSpace(Item);
@@ -129,7 +129,6 @@ namespace RalveRo.Client
         private int _htmlIndex = 5;
         public void FillWorkSpace(Item itemNIO)
         {
-            Dictionary<string, string> properties = new Dictionary<string, string>();
             // The sensor web view is placed only when a non-empty "IP" property exists; otherwise
             // that slot stays empty.
             if (itemNIO.Properties.ContainsKey("IP")  && !string.IsNullOrEmpty(itemNIO.Properties["IP"]))
@@ -143,7 +142,7 @@ namespace RalveRo.Client
                 // 1-based slot number.
                 if (key.Contains("Server:"))
                 {
-                    properties = new Dictionary<string, string>();
+                    Dictionary<string, string> properties = new Dictionary<string, string>();
                     string[] sep = { "ObjectId:", ", Type" };
                     int index = -1;
                     // The key is split on "ObjectId:" and ", Type", so strlist[1] is the text
@@ -246,7 +245,7 @@ namespace RalveRo.Client
         {
             // Compares against this workspace's own view, so the flag tracks whether that view is
             // selected.
-            if (message.Data is Item && ((Item)(message.Data)).FQID.ObjectId == ViewAndLayoutItem.FQID.ObjectId)
+            if (message.Data is Item && ((Item)message.Data).FQID.ObjectId == ViewAndLayoutItem.FQID.ObjectId)
             {
                 _workSpaceViewSelected = true;
             }
