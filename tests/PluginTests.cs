@@ -55,8 +55,8 @@ namespace RalveRo.Tests
             ViewItemPlugin plugin = Store.Init(EnvironmentType.SmartClient).ViewItemPlugins.OfType<RalveRoWorkSpaceViewItemPlugin>().Single();
             RalveRoWorkSpaceViewItemManager first = (RalveRoWorkSpaceViewItemManager)plugin.GenerateViewItemManager();
             RalveRoWorkSpaceViewItemManager second = (RalveRoWorkSpaceViewItemManager)plugin.GenerateViewItemManager();
-            first.SomeId = Guid.NewGuid();
-            Assert.Equal(Guid.Empty, second.SomeId);
+            first.SelectedItemId = Guid.NewGuid();
+            Assert.Equal(Guid.Empty, second.SelectedItemId);
 
             ViewItemUserControl shown = first.GenerateViewItemUserControl();
             new Panel().Controls.Add(shown);
@@ -122,18 +122,18 @@ namespace RalveRo.Tests
 
             ComboBox comboBox = manager.GeneratePropertiesUserControl().Controls.OfType<ComboBox>().Single();
             comboBox.SelectedIndex = 1;
-            Assert.Equal("B", ((RalveRoViewItemManager)manager).SomeName);
+            Assert.Equal("B", ((RalveRoViewItemManager)manager).SelectedItemName);
 
             ViewItemManager restored = plugin.GenerateViewItemManager();
             restored.LoadProperties();
-            Assert.Equal(b.FQID.ObjectId, ((RalveRoViewItemManager)restored).SomeId);
+            Assert.Equal(b.FQID.ObjectId, ((RalveRoViewItemManager)restored).SelectedItemId);
             Assert.Equal("B", restored.GenerateViewItemUserControl().Controls[0].Text);
             Assert.Equal(1, restored.GeneratePropertiesUserControl().Controls.OfType<ComboBox>().Single().SelectedIndex);
 
             Configuration.Instance.DeleteItemConfiguration(RalveRoDefinition.RalveRoPluginId, b);
             ViewItemManager orphan = plugin.GenerateViewItemManager();
             orphan.LoadProperties();
-            Assert.Null(((RalveRoViewItemManager)orphan).SomeName);
+            Assert.Null(((RalveRoViewItemManager)orphan).SelectedItemName);
         }
 
         [Fact]

@@ -6,7 +6,7 @@ namespace RalveRo.Client
 {
     /// <summary>
     /// Properties of RalveRoViewItemPlugin: the NIO item to show, chosen from the manager's
-    /// configuration items. Choosing one sets the manager's SomeId, which saves it.
+    /// configuration items. Choosing one sets the manager's SelectedItemId, which saves it.
     /// </summary>
     public class RalveRoPropertiesUserControl : PropertiesUserControl
     {
@@ -16,12 +16,12 @@ namespace RalveRo.Client
             foreach (Item item in viewItemManager.ConfigItems)
             {
                 int index = comboBox.Items.Add(new ComboBoxNode(item));
-                if (item.FQID.ObjectId == viewItemManager.SomeId)
+                if (item.FQID.ObjectId == viewItemManager.SelectedItemId)
                 {
                     comboBox.SelectedIndex = index;
                 }
             }
-            comboBox.SelectedIndexChanged += (sender, e) => viewItemManager.SomeId = ((ComboBoxNode)comboBox.SelectedItem).Item.FQID.ObjectId;
+            comboBox.SelectedIndexChanged += (sender, e) => viewItemManager.SelectedItemId = ((ComboBoxNode)comboBox.SelectedItem).Item.FQID.ObjectId;
             Controls.Add(comboBox);
         }
     }

@@ -32,8 +32,8 @@ namespace RalveRo.Client
     /// </summary>
     public class RalveRoViewItemManager : ViewItemManager
     {
-        Guid _someid;
-        string _someName;
+        Guid _selectedItemId;
+        string _selectedItemName;
         List<Item> _configItems;
 
         /// <summary>
@@ -53,17 +53,17 @@ namespace RalveRo.Client
             // has been saved yet.
             string str = GetProperty("SelectedGUID");
 
-            // The configuration list is loaded before the selection is restored so that SomeId can
-            // resolve a name from it.
+            // The configuration list is loaded before the selection is restored so that
+            // SelectedItemId can resolve a name from it.
             _configItems = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(RalveRoDefinition.RalveRoPluginId, null, RalveRoDefinition.RalveRoKind);
 
             if (str != null)
             {
                 if (_configItems != null)
                 {
-                    // The Guid constructor throws on a malformed stored string. Setting SomeId
-                    // also writes the property back and saves it again.
-                    SomeId = new Guid(str);
+                    // The Guid constructor throws on a malformed stored string. Setting
+                    // SelectedItemId also writes the property back and saves it again.
+                    SelectedItemId = new Guid(str);
                 }
             }
         }
@@ -97,24 +97,24 @@ namespace RalveRo.Client
         /// <summary>
         /// Gets or sets which item is selected by the user.
         /// </summary>
-        public Guid SomeId
+        public Guid SelectedItemId
         {
-            get { return _someid; }
+            get { return _selectedItemId; }
             // Every assignment persists at once, including one that restores the value already
             // stored.
             set
             {
-                _someid = value;
-                SetProperty("SelectedGUID", _someid.ToString());
+                _selectedItemId = value;
+                SetProperty("SelectedGUID", _selectedItemId.ToString());
                 if (_configItems != null)
                 {
                     foreach (Item item in _configItems)
                     {
-                        // If no configuration item matches, SomeName keeps its previous value
-                        // instead of being cleared.
-                        if (item.FQID.ObjectId == _someid)
+                        // If no configuration item matches, SelectedItemName keeps its previous
+                        // value instead of being cleared.
+                        if (item.FQID.ObjectId == _selectedItemId)
                         {
-                            SomeName = item.Name;
+                            SelectedItemName = item.Name;
                         }
                     }
                 }
@@ -124,10 +124,10 @@ namespace RalveRo.Client
             }
         }
 
-        public string SomeName
+        public string SelectedItemName
         {
-            get { return _someName; }
-            set { _someName = value; }
+            get { return _selectedItemName; }
+            set { _selectedItemName = value; }
         }
     }
 }

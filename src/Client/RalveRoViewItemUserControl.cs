@@ -12,7 +12,7 @@ namespace RalveRo.Client
     {
         public RalveRoViewItemUserControl(RalveRoViewItemManager viewItemManager)
         {
-            Controls.Add(new Label { Text = viewItemManager.SomeName, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
+            Controls.Add(new Label { Text = viewItemManager.SelectedItemName, Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter });
         }
     }
 }

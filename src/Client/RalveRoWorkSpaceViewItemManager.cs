@@ -10,8 +10,8 @@ namespace RalveRo.Client
     /// </summary>
     public class RalveRoWorkSpaceViewItemManager : ViewItemManager
     {
-        Guid _someid;
-        string _someName;
+        Guid _selectedItemId;
+        string _selectedItemName;
         List<Item> _configItems = null;
         string _url, _pw, _user, _nioName;
         /// <summary>
@@ -38,16 +38,16 @@ namespace RalveRo.Client
             // has been saved yet.
             string str = GetProperty("SelectedGUID");
 
-            // The configuration list is loaded first so that SomeId can resolve the name.
+            // The configuration list is loaded first so that SelectedItemId can resolve the name.
             _configItems = VideoOS.Platform.Configuration.Instance.GetItemConfigurations(RalveRoDefinition.RalveRoPluginId, null, RalveRoDefinition.RalveRoKind);
 
             if (str != null)
             {
                 if (_configItems != null)
                 {
-                    // Throws if the stored string is not a valid Guid. Setting SomeId saves the
-                    // properties again.
-                    SomeId = new Guid(str);
+                    // Throws if the stored string is not a valid Guid. Setting SelectedItemId saves
+                    // the properties again.
+                    SelectedItemId = new Guid(str);
                 }
             }
         }
@@ -88,22 +88,22 @@ namespace RalveRo.Client
         /// <summary>
         /// Gets or sets which item is selected by the user.
         /// </summary>
-        public Guid SomeId
+        public Guid SelectedItemId
         {
-            get { return _someid; }
+            get { return _selectedItemId; }
             // Every assignment stores the Guid string and saves immediately.
             set
             {
-                _someid = value;
-                SetProperty("SelectedGUID", _someid.ToString());
+                _selectedItemId = value;
+                SetProperty("SelectedGUID", _selectedItemId.ToString());
                 if (_configItems != null)
                 {
                     foreach (Item item in _configItems)
                     {
-                        // If nothing matches, SomeName keeps its old value.
-                        if (item.FQID.ObjectId == _someid)
+                        // If nothing matches, SelectedItemName keeps its old value.
+                        if (item.FQID.ObjectId == _selectedItemId)
                         {
-                            SomeName = item.Name;
+                            SelectedItemName = item.Name;
                         }
                     }
                 }
@@ -112,10 +112,10 @@ namespace RalveRo.Client
             }
         }
 
-        public string SomeName
+        public string SelectedItemName
         {
-            get { return _someName; }
-            set { _someName = value; }
+            get { return _selectedItemName; }
+            set { _selectedItemName = value; }
         }
     }
 }
