@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using CefSharp;
+using CefSharp.WinForms;
 using RalveRo.Client;
 using VideoOS.Platform;
 using Xunit;
@@ -48,7 +49,7 @@ namespace RalveRo.Tests
         public void ALoginPathOnAnotherHostGetsNoCredentialsAndLeavesThePage()
         {
             RalveRoWorkSpaceViewItemUserControl control = WebView(Store.Nio("North gate", _radar.Url));
-            Request request = new Request { Url = "http://localhost:1/pixel?next=/api/auth/login", Headers = new NameValueCollection() };
+            ChromiumWebBrowser.Request request = new ChromiumWebBrowser.Request { Url = "http://localhost:1/pixel?next=/api/auth/login", Headers = new NameValueCollection() };
 
             control.browser.RequestHandler.OnBeforeResourceLoad(control.browser, null, null, request, null);
             control.browser.RequestHandler.OnResourceLoadComplete(control.browser, null, null, request, null, UrlRequestStatus.Success, 0);
@@ -76,13 +77,6 @@ namespace RalveRo.Tests
             Assert.Contains(nio.Name, control.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text));
             Assert.NotEqual(IntPtr.Zero, control.browser.Handle);
             return control;
-        }
-
-        private class Request : IRequest
-        {
-            public string Url { get; set; }
-            public string Method { get; set; }
-            public NameValueCollection Headers { get; set; }
         }
 
         /// <summary>The radar stand-in, user "admin" and password "secret", on a free loopback port.</summary>
